@@ -31,6 +31,13 @@ public class ChaosTests
       .Invoke(f, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
   }
 
+  static void PlaceTriangle(chaos f)
+  {
+    Click(f, 100, 100);
+    Click(f, 300, 100);
+    Click(f, 200, 300);
+  }
+
   static void Press(chaos f, string name) { ((Button)f.Controls[name]).PerformClick(); }
 
   static bool Marked(Color c) { return c.R < 200 || c.G < 200 || c.B < 200; }
@@ -140,9 +147,7 @@ public class ChaosTests
   {
     using (var f = Open())
     {
-      Click(f, 100, 100);
-      Click(f, 300, 100);
-      Click(f, 200, 300);
+      PlaceTriangle(f);
       Assert.False(Marked(Shot(f).GetPixel(110, 110)));
       f.Controls["t_v"].Text = "20";
       Assert.True(Marked(Shot(f).GetPixel(110, 110)));
@@ -160,9 +165,7 @@ public class ChaosTests
   {
     using (var f = Open())
     {
-      Click(f, 100, 100);
-      Click(f, 300, 100);
-      Click(f, 200, 300);
+      PlaceTriangle(f);
       Press(f, "b_clr");
       Assert.Equal(0, Count(Shot(f), Marked));
       Press(f, "b");
