@@ -666,10 +666,10 @@ internal class chaos : Form
       {
         int idx=getRandV();
         PointF v;
-        // A vertex equal to prev_v is rejected and drawn again. At the start prev_v is the last
-        // vertex, so the first jump never aims at the point it starts on. Later, prev_v is an
-        // interpolated point and rarely equals a vertex.
-        for (v=pts[idx];v==prev_v;idx=getRandV(),v=pts[idx])                
+        // A vertex equal to prev_v is rejected and drawn again, unless every vertex equals it. At
+        // the start prev_v is the last vertex, so the first jump never aims at the point it starts
+        // on. Later, prev_v is an interpolated point and rarely equals a vertex.
+        for (v=pts[idx];v==prev_v&&!pts.TrueForAll(q=>q==prev_v);idx=getRandV(),v=pts[idx])                
           continue;
         // With a comma list, the value at the chosen vertex's index applies to that vertex. If the
         // list is too short or an entry does not parse, r keeps the value from the previous jump.

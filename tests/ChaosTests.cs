@@ -3,6 +3,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -105,6 +106,16 @@ public class ChaosTests
       Assert.True(Count(b, Marked) > before + 1000);
       var inside = new Rectangle(100, 100, 206, 206);
       Assert.Equal(Count(b, Marked), Count(b, inside, Marked));
+
+      // Three clicks on one spot: every vertex is the point the game starts on, and GO must end.
+      Press(f, "b_clr");
+      Click(f, 150, 150);
+      Click(f, 150, 150);
+      Click(f, 150, 150);
+      Press(f, "b");
+      var paint = new Thread(() => Shot(f)) { IsBackground = true };
+      paint.Start();
+      Assert.True(paint.Join(30000));
     }
   }
 
