@@ -672,7 +672,8 @@ internal class chaos : Form
         for (v=pts[idx];v==prev_v&&!pts.TrueForAll(q=>q==prev_v);idx=getRandV(),v=pts[idx])                
           continue;
         // With a comma list, the value at the chosen vertex's index applies to that vertex. If the
-        // list is too short or an entry does not parse, r keeps the value from the previous jump.
+        // list is too short, or an entry or the plain value does not parse, r keeps the value from
+        // the previous jump.
         if (t_r.Text.Contains(","))
         {
           string[] r_vals=t_r.Text.Split(',');
@@ -687,7 +688,14 @@ internal class chaos : Form
         }
         else
         {
-          r=float.Parse(t_r.Text);
+          try
+          {
+            r=float.Parse(t_r.Text);
+          }
+          catch (Exception)
+          {
+            //ignore invalid value
+          };
         }
         // theta follows the same per-vertex rule as r: a comma list is indexed by vertex, and a
         // missing or bad entry keeps the previous angle.
@@ -705,7 +713,14 @@ internal class chaos : Form
         }
         else
         {
-          theta=int.Parse(t_theta.Text);
+          try
+          {
+            theta=int.Parse(t_theta.Text);
+          }
+          catch (Exception)
+          {
+            //ignore invalid value
+          };
         }
         prev_v=interPoint(prev_v,v);
         draw(prev_v,g,false);

@@ -135,6 +135,16 @@ public class ChaosTests
       Press(f, "b");
       Assert.Equal(vertices, Count(Shot(f), Marked));
 
+      // A bad plain r or theta keeps the last good one, here 0.5 and 0 from the start: the
+      // Sierpinski triangle, whose middle quarter stays empty.
+      f.Controls["t_i"].Text = "5000";
+      f.Controls["t_r"].Text = "x";
+      f.Controls["t_theta"].Text = "";
+      Press(f, "b");
+      var s = Shot(f);
+      Assert.True(Count(s, Marked) > vertices + 500);
+      Assert.Equal(0, Count(s, new Rectangle(160, 125, 15, 15), Marked));
+
       // Jumps to the second vertex, (200,100), halve the distance and turn half a circle; jumps to
       // the others land on them. So dots fall only on the lines from the second vertex to the
       // other two, on the far side of it by turns, and never on the plain midpoint (150,100).
