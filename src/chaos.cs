@@ -757,9 +757,23 @@ internal class chaos : Form
   private void draw(PointF p,Graphics g,bool b)
   {
     // The sizes are read again on every dot, so a change in the boxes takes effect on the next
-    // paint.
-    size=int.Parse(t_s.Text);
-    v_size=int.Parse(t_v.Text);    
+    // paint; a size that does not parse keeps the last good one.
+    try
+    {
+      size=int.Parse(t_s.Text);
+    }
+    catch (Exception)
+    {
+      //ignore invalid value
+    };
+    try
+    {
+      v_size=int.Parse(t_v.Text);    
+    }
+    catch (Exception)
+    {
+      //ignore invalid value
+    };
     // The rectangle starts at p, so each dot extends right and down from its point rather than
     // being centred on it.
     g.FillEllipse(new SolidBrush(pn.Color),new RectangleF(p,new SizeF(b?v_size:size,b?v_size:size)));

@@ -172,6 +172,10 @@ public class ChaosTests
       Assert.False(Marked(Shot(f).GetPixel(110, 110)));
       f.Controls["t_v"].Text = "20";
       Assert.True(Marked(Shot(f).GetPixel(110, 110)));
+      // Bad sizes keep the last good ones.
+      f.Controls["t_v"].Text = "x";
+      f.Controls["t_s"].Text = "";
+      Assert.True(Marked(Shot(f).GetPixel(110, 110)));
 
       ((ComboBox)f.Controls["cb_clr"]).SelectedIndex = 1;
       Press(f, "b");
