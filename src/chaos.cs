@@ -525,11 +525,11 @@ internal class chaos : Form
                 // 0.9615 and pairs with a -38 degree turn about the centre.
                 t_r.Text="0.2,0.961538461538461538461538461538,0.961538461538461538461538461538,0.961538461538461538461538461538,0.961538461538461538461538461538,0.961538461538461538461538461538,0.961538461538461538461538461538,0.961538461538461538461538461538,0.961538461538461538461538461538,0.961538461538461538461538461538,0.961538461538461538461538461538,0.961538461538461538461538461538";
                 t_theta.Text="0,-38,-38,-38,-38,-38,-38,-38,-38,-38,-38,-38";
-                // The first vertex is off-centre, and the remaining eleven all share the centre
+                // The first vertex is off-centre, and the remaining ten all share the centre
                 // point.
                 p=new PointF(FRACX(0.1),FRACY(0.2));
                 pts.Add(p);
-                for (int i=0;i<11;i++)
+                for (int i=0;i<10;i++)
                 {
                   p=new PointF(MIDX,MIDY);
                   pts.Add(p);
