@@ -776,7 +776,8 @@ internal class chaos : Form
     };
     // The rectangle starts at p, so each dot extends right and down from its point rather than
     // being centred on it.
-    g.FillEllipse(new SolidBrush(pn.Color),new RectangleF(p,new SizeF(b?v_size:size,b?v_size:size)));
+    using (SolidBrush br=new SolidBrush(pn.Color))
+      g.FillEllipse(br,new RectangleF(p,new SizeF(b?v_size:size,b?v_size:size)));
   }
 
   //converts a point between 2 vertices
