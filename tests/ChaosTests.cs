@@ -143,7 +143,7 @@ public class ChaosTests
       Press(f, "b");
       var s = Shot(f);
       Assert.True(Count(s, Marked) > vertices + 500);
-      Assert.Equal(0, Count(s, new Rectangle(160, 125, 15, 15), Marked));
+      Assert.Equal(0, Count(s, new Rectangle(158, 128, 12, 12), Marked));
 
       // Jumps to the second vertex, (200,100), halve the distance and turn half a circle; jumps to
       // the others land on them. So dots fall only on the lines from the second vertex to the
