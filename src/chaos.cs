@@ -219,7 +219,7 @@ internal class chaos : Form
     
     //the 'go' button
     b_go=new Button();      
-    b_go.Name="b";
+    b_go.Name="b_go";
     b_go.Size=new Size(50,30);
     // GO and Clear are 50 wide with 10-pixel gaps, lined up against the right edge.
     b_go.Location=new Point(WIDTH-10-50-10-50,HEIGHT-35);

@@ -61,10 +61,10 @@ public class ChaosTests
     {
       Assert.Equal("The Chaos Game", f.Text);
       var row1 = new[] { "l_i", "l_r", "l_theta", "l_clr", "l_s", "l_v", "t_i", "t_r", "t_theta", "cb_clr", "t_s", "t_v" };
-      var row2 = new[] { "l_pre", "cb_pre", "b", "b_clr" };
+      var row2 = new[] { "l_pre", "cb_pre", "b_go", "b_clr" };
       Assert.True(row1.Max(n => f.Controls[n].Top) < row2.Min(n => f.Controls[n].Top));
       Assert.All(row1.Concat(row2), n => Assert.True(f.ClientRectangle.Contains(f.Controls[n].Bounds), n));
-      Assert.Equal("GO", f.Controls["b"].Text);
+      Assert.Equal("GO", f.Controls["b_go"].Text);
     }
   }
 
@@ -75,7 +75,7 @@ public class ChaosTests
     {
       ((ComboBox)f.Controls["cb_pre"]).SelectedIndex = 1;
       Assert.Equal(new[] { "100000", "0.5", "0" }, new[] { "t_i", "t_r", "t_theta" }.Select(n => f.Controls[n].Text));
-      Press(f, "b");
+      Press(f, "b_go");
       var b = Shot(f);
       // The vertex area runs from 10 to the width less 10 across, and from 10 to the height less
       // 129 down; the preset's corners are its top middle and its bottom corners.
@@ -97,11 +97,11 @@ public class ChaosTests
       Click(f, 200, f.ClientSize.Height - 100); // control band
       Click(f, 5, 200);                         // left margin
       int before = Count(Shot(f), Marked);
-      Press(f, "b");
+      Press(f, "b_go");
       Assert.Equal(before, Count(Shot(f), Marked));
 
       Click(f, 200, 300);
-      Press(f, "b");
+      Press(f, "b_go");
       var b = Shot(f);
       Assert.True(Count(b, Marked) > before + 1000);
       var inside = new Rectangle(100, 100, 206, 206);
@@ -112,7 +112,7 @@ public class ChaosTests
       Click(f, 150, 150);
       Click(f, 150, 150);
       Click(f, 150, 150);
-      Press(f, "b");
+      Press(f, "b_go");
       var paint = new Thread(() => Shot(f)) { IsBackground = true };
       paint.Start();
       Assert.True(paint.Join(30000));
@@ -129,10 +129,10 @@ public class ChaosTests
       Click(f, 200, 200);
       int vertices = Count(Shot(f), Marked);
       f.Controls["t_i"].Text = "0";
-      Press(f, "b");
+      Press(f, "b_go");
       Assert.Equal(vertices, Count(Shot(f), Marked));
       f.Controls["t_i"].Text = "x";
-      Press(f, "b");
+      Press(f, "b_go");
       Assert.Equal(vertices, Count(Shot(f), Marked));
 
       // A bad plain r or theta keeps the last good one, here 0.5 and 0 from the start: the
@@ -140,7 +140,7 @@ public class ChaosTests
       f.Controls["t_i"].Text = "5000";
       f.Controls["t_r"].Text = "x";
       f.Controls["t_theta"].Text = "";
-      Press(f, "b");
+      Press(f, "b_go");
       var s = Shot(f);
       Assert.True(Count(s, Marked) > vertices + 500);
       Assert.Equal(0, Count(s, new Rectangle(158, 128, 12, 12), Marked));
@@ -152,7 +152,7 @@ public class ChaosTests
       f.Controls["t_r"].Text = "0,0.5,0";
       f.Controls["t_theta"].Text = "0,180,oops";
       f.Controls["t_s"].Text = "3";
-      Press(f, "b");
+      Press(f, "b_go");
       var b = Shot(f);
       Assert.True(Marked(b.GetPixel(251, 101)));
       Assert.True(Marked(b.GetPixel(201, 51)));
@@ -178,7 +178,7 @@ public class ChaosTests
       Assert.True(Marked(Shot(f).GetPixel(110, 110)));
 
       ((ComboBox)f.Controls["cb_clr"]).SelectedIndex = 1;
-      Press(f, "b");
+      Press(f, "b_go");
       var b = Shot(f);
       Assert.True(Count(b, c => c.R > 150 && c.G < 100 && c.B < 100) > 1000);
       Assert.Equal(0, Count(b, c => c.R < 100));
@@ -193,7 +193,7 @@ public class ChaosTests
       PlaceTriangle(f);
       Press(f, "b_clr");
       Assert.Equal(0, Count(Shot(f), Marked));
-      Press(f, "b");
+      Press(f, "b_go");
       Assert.Equal(0, Count(Shot(f), Marked));
     }
   }
@@ -203,9 +203,9 @@ public class ChaosTests
   {
     using (var f = Open())
     {
-      Point go = f.Controls["b"].Location, clear = f.Controls["b_clr"].Location;
+      Point go = f.Controls["b_go"].Location, clear = f.Controls["b_clr"].Location;
       f.Size = new Size(f.Width + 100, f.Height + 50);
-      Assert.Equal(new Point(go.X + 100, go.Y + 50), f.Controls["b"].Location);
+      Assert.Equal(new Point(go.X + 100, go.Y + 50), f.Controls["b_go"].Location);
       Assert.Equal(new Point(clear.X + 100, clear.Y + 50), f.Controls["b_clr"].Location);
       // The preset's bottom right vertex sits at the new corner of the vertex area.
       ((ComboBox)f.Controls["cb_pre"]).SelectedIndex = 1;
