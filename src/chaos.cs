@@ -276,8 +276,7 @@ internal class chaos : Form
     // The sender is the form itself, whether this runs from Resize or from Paint, so its outer
     // size is turned back into client size by removing the border allowances.
     Control c=(Control)sender;
-    Size s=c.Size;
-    WIDTH=s.Width-WIDTH_EXTRA;
+    WIDTH=c.Size.Width-WIDTH_EXTRA;
     HEIGHT=c.Size.Height-HEIGHT_EXTRA;
     //------------
     MAXX=WIDTH-10;
