@@ -320,8 +320,7 @@ internal class chaos : Form
     // to n-1 rather than from pts.Count.
     n=0;
     PointF p;
-    int idx=cb_pre.SelectedIndex;
-    switch (idx)
+    switch (cb_pre.SelectedIndex)
     {
       case 1: //sierpinski triangle
               n=3;
