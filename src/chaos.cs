@@ -611,7 +611,7 @@ internal class chaos : Form
     int rndval=rnd.Next(100);
     for (int i=0;i<n;i++)
     {
-      weights[i]=1f/(float)n;
+      weights[i]=1f/n;
     }
     for (int i=0;i<n;i++)
     {
