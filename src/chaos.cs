@@ -27,7 +27,7 @@ internal class chaos : Form
   /// <summary>
   /// This is the bottom of the area where vertices may go; everything below is the control band.
   /// </summary>
-  private static int MAXY=HEIGHT-10-119; //119=CONTROLS-22;
+  private static int MAXY=HEIGHT-10-(CONTROLS-22);
   /// <summary>
   /// These are the centre of the vertex area, 316 by 237 with the defaults. Presets position their
   /// shapes from these.
@@ -282,7 +282,7 @@ internal class chaos : Form
     MAXX=WIDTH-10;
     // The same layout rule as the field initialisers: the bottom 129 pixels are kept free of
     // vertices for the control rows. With the default form, MAXY is 594-10-119=465.
-    MAXY=HEIGHT-10-119; //119=CONTROLS-22;
+    MAXY=HEIGHT-10-(CONTROLS-22);
     MIDX=(MINX+MAXX)/2;
     MIDY=(MINY+MAXY)/2;
     //------------
